@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class TreasureCollector : MonoBehaviour 
+{
+	/// <summary>
+	/// Removes the radar marker before the object is destroyed.
+	/// </summary>
+	void OnTriggerEnter(Collider other) 
+	{
+		if (other.CompareTag("Player"))
+		{
+			FindObjectOfType<RadarUI>().UpdateTreasures(transform);
+		
+			// TreasureSpawnPoints counts this message toward the win.
+			Messenger.Broadcast("FOUND_TREASURES", MessengerMode.DONT_REQUIRE_LISTENER);
+			
+			// Add an Air bubble too
+			Messenger.Broadcast("AIR_COLLECTED", MessengerMode.DONT_REQUIRE_LISTENER);
+					
+			Destroy(gameObject);
+		}
+	}
+}
