@@ -1,6 +1,8 @@
 #define LOGGING_WARNING
 #define LOGGING_ERROR
 #define LOGGING_INFO
+// The short overloads hand on to the full ones, so those calls must be kept here too.
+#define ASSERT_ENABLED
 
 using System;
 using System.Diagnostics;
@@ -15,16 +17,19 @@ public static class CoreAssert
     [Conditional("ASSERT_ENABLED")]
     public static void Warning(bool condition, UnityEngine.Object context)
     {
+        Warning(condition, "Assertion failed", context);
     }
 
     [Conditional("ASSERT_ENABLED")]
     public static void Warning(bool condition)
     {
+        Warning(condition, "Assertion failed", null);
     }
 
     [Conditional("ASSERT_ENABLED")]
     public static void Warning(bool condition, object message)
     {
+        Warning(condition, message, null);
     }
     
     [Conditional("ASSERT_ENABLED")]
@@ -39,16 +44,19 @@ public static class CoreAssert
     [Conditional("ASSERT_ENABLED")]
     public static void Fatal(bool condition, UnityEngine.Object context)
     {
+        Fatal(condition, "Assertion failed", context);
     }
 
     [Conditional("ASSERT_ENABLED")]
     public static void Fatal(bool condition)
     {
+        Fatal(condition, "Assertion failed", null);
     }
 
     [Conditional("ASSERT_ENABLED")]
     public static void Fatal(bool condition, object message)
     {
+        Fatal(condition, message, null);
     }
     
     [Conditional("ASSERT_ENABLED")]
