@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+
+public static class ListExtensions
+{
+	/// <summary>
+	/// Puts the items in a random order, in place.
+	/// </summary>
+	public static void Shuffle<T>(this List<T> list)
+	{
+		for (int i = list.Count - 1; i > 0; i--)
+		{
+			int j = UnityEngine.Random.Range(0, i + 1);
+			
+			T item = list[i];
+			list[i] = list[j];
+			list[j] = item;
+		}
+	}
+}
