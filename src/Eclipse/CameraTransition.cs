@@ -50,9 +50,9 @@ namespace Eclipse
 		private AnimationClip _currentCameraClipBackup = null;
 
 		///<summary>
-		/// The currently running transitions, by game object.
+		/// The currently running transitions, by game object: one table for all transitions.
 		///</summary>
-		private Dictionary<GameObject, CameraTransition> _activeTransitions =
+		private static Dictionary<GameObject, CameraTransition> _activeTransitions =
 		  new Dictionary<GameObject, CameraTransition>();
 	/// <summary>
 	/// Determines if this transition should automatically start when its

@@ -1,0 +1,15 @@
+namespace Eclipse
+{
+	public enum QualityLevel
+	{
+		Low,
+		Medium,
+		High,
+		Cinematic
+	}
+
+	public interface IQualityLevelProvider
+	{
+		QualityLevel GetQualityLevel();
+	}
+}

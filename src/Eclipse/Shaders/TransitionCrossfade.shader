@@ -1,0 +1,1 @@
+Shader "Lorrorio/Eclipse/Transition/Crossfade" {}
