@@ -1,5 +1,5 @@
-// The scene "Eclipse": a main camera crossfading from a previous one, with a radial blur and an atmosphere viewer,
-// flying through two atmosphere volumes; a directional light. "draws" prints what the last frame drew.
+// The scene "Eclipse": a main camera crossfading from a previous one, with a radial blur, an atmosphere viewer and the
+// camera effects, flying through two atmosphere volumes; a directional light. "draws" prints what the last frame drew.
 using System;
 using Eclipse;
 using UnityEngine;
@@ -32,6 +32,9 @@ public static partial class Scenes
 			fader.RunOnlyOnce = true;
 			main.AddComponent<EclipseRadialBlur>();
 			main.AddComponent<EclipseAtmosphereViewer>();
+			foreach (Type effect in new[] { typeof(EclipseAmbientObscurance), typeof(EclipseAntialiasing), typeof(EclipseBloom),
+				typeof(EclipseChromaticAberration), typeof(EclipseDepthOfField), typeof(EclipseFisheye), typeof(EclipseNoiseAndScratches), typeof(EclipseVignette) })
+				main.AddComponent(effect);
 			main.AddComponent<SphereCollider>();
 			main.AddComponent<Rigidbody>().velocity = new Vector3(0, 0, 4);
 

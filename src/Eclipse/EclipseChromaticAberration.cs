@@ -43,7 +43,7 @@ namespace Eclipse
 		{
 			vignetteShader = CheckShader(ref _vignetteShader, SingletonBehaviour<ShaderProvider>.Instance[EclipseShader.Vignetting]);
 			separableBlurShader = CheckShader(ref _separableBlurShader, SingletonBehaviour<ShaderProvider>.Instance[EclipseShader.SeparableBlur]);
-			chromAberrationShader = CheckShader(ref _chromaticAberrationShader, SingletonBehaviour<ShaderProvider>.instance[EclipseShader.ChromaticAberration]);
+			chromAberrationShader = CheckShader(ref _chromaticAberrationShader, SingletonBehaviour<ShaderProvider>.Instance[EclipseShader.ChromaticAberration]);
 
 			SynchronizeSettings();
 
