@@ -305,7 +305,7 @@ public class NavAgentFlee : MonoBehaviour
 					// or crosswise gives 0.
 					float dot = Mathf.Min(Mathf.Clamp01(Vector3.Dot(transform.forward, bridge.transform.forward)), Mathf.Clamp01(Vector3.Dot(transform.forward, destination)));
 					float distance = (bridge.transform.position - transform.position).magnitude * dot;
-					if(distance > 5 && distance < 5 && distance < lastDistance)
+					if(distance > 0 && distance < 5 && distance < lastDistance)
 					{
 						lastDistance = distance;
 						direction = (bridge.transform.position - transform.position).normalized * (5 / distance);

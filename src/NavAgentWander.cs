@@ -46,6 +46,7 @@ public class NavAgentWander : MonoBehaviour
 	{
 		//start goign around the scene, bouncing forces and everything
 		StartCoroutine("HomeSwitcher");
+		StartCoroutine("TakeABreak");
 		//start wandering around the scene
 		m_lastWanderPosition = m_wanderPosition = transform.position;
 	}

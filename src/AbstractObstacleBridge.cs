@@ -1,0 +1,9 @@
+using UnityEngine;
+
+//an obstacle that carries what crosses it through its nodes
+public abstract class AbstractObstacleBridge : MonoBehaviour
+{
+	public abstract ITweenObstacle GetObstacleComponent(Collider playerCollider);
+	public abstract ITweenObstacle AddObstacleComponent(GameObject player);
+	public abstract ObstacleNode[] GetNodes();
+}
