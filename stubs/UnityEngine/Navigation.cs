@@ -45,6 +45,8 @@ namespace UnityEngine
 			return true;
 		}
 
+		void OnDisable() { m_hasDestination = false; }
+
 		void Update()
 		{
 			Vector3 to = m_hasDestination ? m_destination - transform.position : Vector3.zero;
