@@ -6,7 +6,6 @@ public class CharacterMovement : MonoBehaviour
 	public float speed = 5;
 	public bool inputEnabled = true;
 
-	//-------------------------------------------------------------------------
 	void Update()
 	{
 		Vector3 move = new Vector3(Input.GetAxis("Horizontal"), 0, Input.GetAxis("Vertical"));

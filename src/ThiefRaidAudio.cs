@@ -13,7 +13,6 @@ public class ThiefRaidAudio : MonoBehaviour
 
 	public AudioClip[] clips; //one for each AudioEnum, in its order
 
-	//-------------------------------------------------------------------------
 	void OnEnable()
 	{
 		Messenger<AudioEnum, string>.AddListener("Audio", OnAudio);
@@ -24,7 +23,6 @@ public class ThiefRaidAudio : MonoBehaviour
 		Messenger<AudioEnum, string>.RemoveListener("Audio", OnAudio);
 	}
 
-	//-------------------------------------------------------------------------
 	void OnAudio(AudioEnum sound, string unused)
 	{
 		GetComponent<AudioSource>().PlayOneShot(clips[(int)sound]);

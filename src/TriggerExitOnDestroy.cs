@@ -6,7 +6,6 @@ public class TriggerExitOnDestroy : MonoBehaviour
 {
 	private List<Collider> m_inside = new List<Collider>();
 
-	//-------------------------------------------------------------------------
 	void OnTriggerEnter(Collider other)
 	{
 		m_inside.Add(other);
@@ -17,7 +16,6 @@ public class TriggerExitOnDestroy : MonoBehaviour
 		m_inside.Remove(other);
 	}
 
-	//-------------------------------------------------------------------------
 	void OnDestroy()
 	{
 		Collider self = GetComponent<Collider>();

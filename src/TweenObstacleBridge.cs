@@ -3,13 +3,18 @@ using UnityEngine;
 //carries its object through the nodes in turn, each over GetDuration with the node's ease; movement is off meanwhile
 public class TweenObstacleBridge : MonoBehaviour, ITweenObstacle
 {
+	//----------------
+	// VARIABLES
+	//----------------
 	protected ObstacleNode[] m_nodes;
 	protected int m_index;
 	protected bool m_ended;
 	private Vector3 m_from;
 	private float m_time;
 
-	//-------------------------------------------------------------------------
+	//----------------
+	// CROSSING
+	//----------------
 	public void Begin(ObstacleNode[] nodes, TweenAnimationType animationType)
 	{
 		m_nodes = nodes;
@@ -18,7 +23,6 @@ public class TweenObstacleBridge : MonoBehaviour, ITweenObstacle
 		SendMessage("OnSetMovementEnabled", false, SendMessageOptions.DontRequireReceiver);
 	}
 
-	//-------------------------------------------------------------------------
 	void Update()
 	{
 		if(m_ended || m_nodes == null)
@@ -37,7 +41,6 @@ public class TweenObstacleBridge : MonoBehaviour, ITweenObstacle
 			End();
 	}
 
-	//-------------------------------------------------------------------------
 	protected virtual void NextNode()
 	{
 		m_index++;
@@ -45,7 +48,6 @@ public class TweenObstacleBridge : MonoBehaviour, ITweenObstacle
 		m_time = 0;
 	}
 
-	//-------------------------------------------------------------------------
 	public virtual void End()
 	{
 		m_ended = true;
