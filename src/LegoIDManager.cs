@@ -20,7 +20,7 @@ public class LegoIDManager : IndestructibleSingletonBehaviour<LegoIDManager> {
 		callBackHandler.Init();
 	}
 	
-	void onDestroy(){
+	void OnDestroy(){
 		Messenger.RemoveListener("AuthenticationComplete", onAuthenticationComplete);
 		Messenger.RemoveListener("LegoIDLoginComplete", onLoginComplete);
 		Messenger.RemoveListener("LegoIDLogoutComplete", onLogoutComplete);

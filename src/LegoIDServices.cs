@@ -595,9 +595,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
                     useGenericPost = true;
                     break;
                 case SETSTATE:
-                    // SETSTATE uses the configured URL unchanged, and its state string goes only
-                    // into the checksum body.
-                    url = servicesURL[SETSTATE];
+                    url = FormatUrl(servicesURL[SETSTATE], service.args, activeToken);
                     useGenericPost = true;
                     break;
             }
@@ -769,8 +767,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
     #endregion //Utility
 
     /// <summary>
-    /// Unlike the success handlers, this never calls CallNextService, so the services left in the
-    /// queue wait until another wrapper finds the queue empty and starts it.
+    /// Like the success handlers, this goes on with the next queued service.
     /// </summary>
     private void OnRequestFailed(string errorMsg)
     {
@@ -820,6 +817,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
             {
                 servicesQueue.RemoveAt(0);
             }
+            CallNextService();
         }
     }
 }
