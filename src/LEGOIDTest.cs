@@ -13,7 +13,7 @@ public class LEGOIDTest : MonoBehaviour {
 	public Texture2D background;
 
 	private const string CONFIGURATOR_DEFAULT_PATH = "https://account2.toyservices.example/r/account2/en-us/services/account/apiconfigservice.ashx?version=2";
-	private const string ENDPOINT_CALL_DEFAULT_PATH = "https://account2.toyservices.example/r/account2/en-us/services/account/apiconfigservice.ashx?version=2";
+	private const string ENDPOINT_CALL_DEFAULT_PATH = "https://www.toyservices.example/city/services/city/mycity/currency.svc/balance";
 	private const string ENDPOINT_CONFIG_PATH_KEY = "configEndpoint";
 	private const string ENDPOINT_CALL_KEY = "callEndpoint";
 	private ScreenDebug debugger;
@@ -47,8 +47,7 @@ public class LEGOIDTest : MonoBehaviour {
 	    PlayerPrefs.SetString(ENDPOINT_CONFIG_PATH_KEY, CONFIGURATOR_DEFAULT_PATH);
 	}
 	endpointCallPath = PlayerPrefs.GetString(ENDPOINT_CALL_KEY);
-	// Until a call path is stored, endpointTest keeps its field default, and the text box shows
-	// ENDPOINT_CALL_DEFAULT_PATH instead.
+	// Until a call path is stored, endpointTest keeps its field default, which the text box shows.
 	if (String.IsNullOrEmpty(endpointCallPath)) {
 	    endpointCallPath = ENDPOINT_CALL_DEFAULT_PATH;
 	} else {
@@ -138,29 +137,28 @@ public class LEGOIDTest : MonoBehaviour {
 		
 		
 		if (GUI.Button (new Rect (10f, 390f, 200f, 50f), "Apply Rect change")) {
-			// An entry that does not parse reverts the text box to the last good value. TryParse
-			// sets the out field to 0 on failure, though, so the box shows 0 and the handler keeps
-			// its old value.
-			if(float.TryParse(xMinStr, out xMinFloat)){
-				callbackHandler.xMin = xMinFloat;
+			// An entry that does not parse reverts the text box to the last good value.
+			float parsed;
+			if(float.TryParse(xMinStr, out parsed)){
+				callbackHandler.xMin = xMinFloat = parsed;
 			}else{
 				xMinStr = xMinFloat + string.Empty;
 			}
 			
-			if(float.TryParse(yMinStr, out yMinFloat)){
-				callbackHandler.yMin = yMinFloat;
+			if(float.TryParse(yMinStr, out parsed)){
+				callbackHandler.yMin = yMinFloat = parsed;
 			}else{
 				yMinStr = yMinFloat + string.Empty;
 			}
 			
-			if(float.TryParse(widthStr, out widthFloat)){
-				callbackHandler.width = widthFloat;
+			if(float.TryParse(widthStr, out parsed)){
+				callbackHandler.width = widthFloat = parsed;
 			}else{
 				widthStr = widthFloat + string.Empty;
 			}
 			
-			if(float.TryParse(heightStr, out heightFloat)){
-				callbackHandler.height = heightFloat;
+			if(float.TryParse(heightStr, out parsed)){
+				callbackHandler.height = heightFloat = parsed;
 			}else{
 				heightStr = heightFloat + string.Empty;
 			}
@@ -180,7 +178,7 @@ public class LEGOIDTest : MonoBehaviour {
 		}
 		
 		if (GUI.Button (new Rect (0, Screen.height-50, 200f, 50f), "Close Windows")) {
-
+			legoID.CloseNativeWindow();
 		}
 	}
 
