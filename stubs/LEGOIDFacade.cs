@@ -1,5 +1,5 @@
 // Replacement for the identity service's SDK (LEGOIDFacade, SCREEN_ROTATION). No sign-in service is here: LogIn
-// signs in the stand-in's user (userName, publicUserId). Answers go by SendMessage to the object and the methods
+// signs in the stand-in's user (userName, publicUserId; signedIn: nobody at first). Answers go by SendMessage to the object and the methods
 // named in SetUpCallbackParameters, on a later frame; set-up and requests are real HTTP through WWW's client.
 using System.Collections.Generic;
 using System.Threading.Tasks;
