@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -11,6 +12,7 @@ public abstract class EngineTest
 {
 	protected EngineTest()
 	{
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Host.Reset();
 		Scenes.RegisterAll();
 	}
