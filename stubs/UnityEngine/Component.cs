@@ -18,18 +18,13 @@ namespace UnityEngine
 		public bool CompareTag(string t) { return m_gameObject.CompareTag(t); }
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public Component[] GetComponents(Type type) { return m_gameObject.GetComponents(type); }
 		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
 
 		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { m_gameObject.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { m_gameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object value) { m_gameObject.BroadcastMessage(methodName, value); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, value, options); }
 	}
 
 	public partial class Behaviour : Component
@@ -52,7 +47,6 @@ namespace UnityEngine
 				}
 			}
 		}
-		public bool isActiveAndEnabled { get { return m_onEnabled; } }
 	}
 
 	public class YieldInstruction
@@ -133,17 +127,9 @@ namespace UnityEngine
 				if (co.m_owner == this && co.m_name == methodName) co.m_done = true;
 		}
 
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine co in Host.s_coroutines)
-				if (co.m_owner == this) co.m_done = true;
-		}
-
 		public void Invoke(string methodName, float time)
 		{
 			Host.s_invokes.Add(new KeyValuePair<float, KeyValuePair<MonoBehaviour, string>>(Time.time + time, new KeyValuePair<MonoBehaviour, string>(this, methodName)));
 		}
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -4,8 +4,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
 	public partial class Component
 	{
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
@@ -24,25 +22,14 @@ namespace UnityEngine
 		public float mass = 1;
 		public float drag;
 		public Vector3 centerOfMass;
-		public bool isKinematic;
-		public bool useGravity = true;
 		Vector3 m_force;
 
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode)
-		{
-			if (mode == ForceMode.Force) m_force += force / mass;
-			else if (mode == ForceMode.Acceleration) m_force += force;
-			else velocity += mode == ForceMode.Impulse ? force / mass : force;
-		}
+		public void AddForce(Vector3 force) { m_force += force / mass; }
 
 		internal void Integrate(float dt)
 		{
-			if (!isKinematic)
-			{
-				velocity = (velocity + m_force * dt) * Mathf.Clamp01(1 - drag * dt);
-				transform.position += velocity * dt;
-			}
+			velocity = (velocity + m_force * dt) * Mathf.Clamp01(1 - drag * dt);
+			transform.position += velocity * dt;
 			m_force = Vector3.zero;
 		}
 	}
@@ -51,7 +38,6 @@ namespace UnityEngine
 	{
 		public bool isTrigger;
 		public bool enabled = true;
-		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
 		internal virtual float Radius { get { return 0; } }
 	}
 
