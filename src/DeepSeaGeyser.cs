@@ -74,6 +74,8 @@ public class DeepSeaGeyser : MonoBehaviour
 	private IEnumerator ParticlesOffCoroutine()
 	{
 		particles.Stop();
+		
+		m_isEmitting = false;
 		yield return new WaitForSeconds(delay_off);
 		particles.Play();
 		

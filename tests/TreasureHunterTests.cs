@@ -115,6 +115,12 @@ public class TreasureHunterTests : EngineTest
 		ParticleSystem push = GameObject.Find("PushGeyser").GetComponent<ParticleSystem>();
 		Assert.True(slow.isPlaying);
 		Assert.False(push.isPlaying);
+		// Off at the start (startOn false), the pushing geyser doesn't push.
+		Vector3 start = sub.transform.position;
+		Put(215, 45, 194);
+		Host.Run(0.2f);
+		Assert.Equal(45, sub.transform.position.y);
+		Put(start.x, start.y, start.z);
 		bool[] seen = new bool[12];
 		for (int s = 0; s < 12; s++) { Host.Run(1); seen[s] = slow.isPlaying; }
 		Assert.Equal(new[] { true, true, true, false, false, true, true, true, true, false, false, true }, seen);
