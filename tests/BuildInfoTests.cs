@@ -110,6 +110,18 @@ public class BuildInfoTests : EngineTest, IDisposable
 	}
 
 	[Fact]
+	public void DeclaredButtonsRunTheirCommandOrPrintTheirProperty()
+	{
+		ShowScene();
+		Assert.Equal("Printed build infos for: [" + Full + "]", CommandPanel.Press("Build/Info"));
+		Assert.True(Logged("\"client.unity.app.CommitId\": \"a1b2c3d\""));
+		Assert.Equal("Version Id: 1.4.2", CommandPanel.Press("Client/App/Version Id"));
+		Assert.Equal("Version Id: 1.4.2", Host.Logs[^1]);
+		Assert.Equal("Bundle Identifier: bundles-317", CommandPanel.Press("Client/App/Bundle Identifier"));
+		Assert.Equal("Has Bundles: True", CommandPanel.Press("Client/App/Has Bundles"));
+	}
+
+	[Fact]
 	public void VersionCommandAndButtonToggleTheLabel()
 	{
 		Assert.Contains("Label \"" + Full + "\" (x:5.00, y:746.00", ShowScene());

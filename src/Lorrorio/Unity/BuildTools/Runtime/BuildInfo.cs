@@ -251,7 +251,7 @@ namespace Lorrorio.Unity.BuildTools.Runtime
             }
         }
 
-        [CommandButton("Client/App/Has Bundles", kContentBundleBuildNeedsBuildingKey), ConsoleProperty(kContentBundleBuildNeedsBuildingKey, "Has Bundles")]
+        [CommandButton("Client/App/Bundle Identifier", kContentBundleBuildIdentifierKey), ConsoleProperty(kContentBundleBuildIdentifierKey, "Bundle Identifier")]
         public static string contentBundleIdentifier
         {
             get
