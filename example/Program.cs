@@ -25,6 +25,7 @@ public static partial class Scenes
 		{ "resume", a => Host.Paused = false },
 		{ "screen", a => Console.WriteLine("screen: " + Host.ScreenText()) },
 		{ "objects", a => Console.WriteLine("objects: " + Host.ObjectsText()) },
+		{ "set", a => Set(Word(a, 0), Word(a, 1), Word(a, 2), Rest(a, 3)) },
 	};
 
 	// Registers every scene: each scene file adds a static Register… method to this class.
@@ -50,7 +51,43 @@ public static partial class Scenes
 	{
 		GameObject target = GameObject.Find(objectName);
 		if (target == null) Console.WriteLine("no object " + objectName);
-		else target.SendMessage(method, arg.Length > 0 ? arg : null, SendMessageOptions.RequireReceiver);
+		else target.SendMessage(method, arg.Length > 0 ? Value(arg, ParameterType(target, method)) : null, SendMessageOptions.RequireReceiver);
+	}
+
+	// The type that the receiver of a message takes, as the engine finds it: by name on the object's behaviours.
+	static Type ParameterType(GameObject target, string method)
+	{
+		foreach (MonoBehaviour receiver in target.GetComponents<MonoBehaviour>())
+			for (Type t = receiver.GetType(); t != null; t = t.BaseType)
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (m.Name == method && m.GetParameters().Length == 1) return m.GetParameters()[0].ParameterType;
+		return typeof(string);
+	}
+
+	// The inspector's part: sets a public field or property of a component.
+	static void Set(string objectName, string componentName, string memberName, string value)
+	{
+		GameObject target = GameObject.Find(objectName);
+		Component component = target == null ? null : target.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == componentName);
+		FieldInfo field = component == null ? null : component.GetType().GetField(memberName);
+		PropertyInfo property = component == null ? null : component.GetType().GetProperty(memberName);
+		if (target == null) Console.WriteLine("no object " + objectName);
+		else if (component == null) Console.WriteLine("no component " + componentName + " on " + objectName);
+		else if (field == null && (property == null || property.GetSetMethod() == null)) Console.WriteLine("no member " + memberName + " on " + componentName);
+		else
+			try
+			{
+				if (field != null) field.SetValue(component, Value(value, field.FieldType));
+				else property.SetValue(component, Value(value, property.PropertyType));
+			}
+			catch (ArgumentException) { Console.WriteLine("can't set " + memberName + " to " + value); }
+	}
+
+	// A value as the member or parameter takes it: a number, a whole number, true/false, an enum's name, else the text.
+	static object Value(string text, Type type)
+	{
+		try { return type.IsEnum ? Enum.Parse(type, text, true) : type.IsPrimitive ? Convert.ChangeType(text, type, CultureInfo.InvariantCulture) : text; }
+		catch (Exception) { return text; }
 	}
 
 	public static string Word(string s, int index) { string[] w = s.Split(' ', StringSplitOptions.RemoveEmptyEntries); return index < w.Length ? w[index] : ""; }

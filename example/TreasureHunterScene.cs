@@ -25,7 +25,9 @@ public static partial class Scenes
 		Verbs["broadcast"] = a => Messenger.Broadcast(a);
 		Verbs["look"] = a =>
 		{
-			Transform t = GameObject.Find(a).transform;
+			GameObject go = GameObject.Find(a);
+			if (go == null) { System.Console.WriteLine("no object " + a); return; }
+			Transform t = go.transform;
 			System.Console.WriteLine(a + ": at " + t.position + ", angles " + t.eulerAngles + (t.rigidbody ? ", speed " + t.rigidbody.velocity.magnitude.ToString("0.0") : ""));
 		};
 		Host.RegisterScene("TreasureHunter", () => Place("MinigameController", 0, 0, 0).AddComponent<TreasureHunterMinigameController>());

@@ -65,6 +65,15 @@ public class IdentityTests : EngineTest
 	}
 
 	[Fact]
+	public void ASecondCityLoadsSingletonIsGoneBeforeItsStart()
+	{
+		City();
+		Feed("load City_Mobile", "wait 0.2");
+		Assert.Equal(1, Count("[sdk] LEGOIDCurrentUser"));
+		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(LegoIDOnCityLoaded)));
+	}
+
+	[Fact]
 	public void CityLoadWithSomeoneSignedInShowsNoLogin()
 	{
 		Feed("load City", "wait 0.1");

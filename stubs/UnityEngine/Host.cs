@@ -129,7 +129,17 @@ namespace UnityEngine
 
 		static List<Behaviour> Behaviours()
 		{
-			return s_objects.Where(g => g.live).SelectMany(g => g.m_components.OfType<Behaviour>()).ToList();
+			return s_objects.Where(g => g.live).SelectMany(g => g.m_components.OfType<Behaviour>()).Where(b => !Doomed(b)).ToList();
+		}
+
+		// Destroyed, its destruction waiting for the frame's end: it gets no more messages.
+		static bool Doomed(Component c)
+		{
+			foreach (var d in s_destroyQueue)
+				if (d.Key <= Time.time + 1e-5f)
+					for (Transform t = c.transform; t != null; t = t.parent)
+						if (d.Value == c || d.Value == t.gameObject) return true;
+			return false;
 		}
 
 		static void Each(string message)
@@ -263,6 +273,7 @@ namespace UnityEngine
 			object[] args = ps.Length == 0 ? null : new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
 			try { return m.Invoke(target, args); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
+			catch (ArgumentException) { Debug.LogError("Failed to call function " + name + " of class " + target.GetType().Name + ": it can't take " + arg); return null; }
 		}
 	}
 }

@@ -43,7 +43,15 @@ namespace UnityEngine
 		public static DeviceOrientation deviceOrientation { get; internal set; }
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
-		public static float GetAxis(string axisName) { float v; return s_axes.TryGetValue(axisName, out v) ? v : 0; }
+		// An axis set by the host, else the default axes' keys.
+		public static float GetAxis(string axisName)
+		{
+			float v;
+			if (s_axes.TryGetValue(axisName, out v) && v != 0) return v;
+			if (axisName == "Horizontal") return Keys(KeyCode.RightArrow, KeyCode.D) - Keys(KeyCode.LeftArrow, KeyCode.A);
+			return axisName == "Vertical" ? Keys(KeyCode.UpArrow, KeyCode.W) - Keys(KeyCode.DownArrow, KeyCode.S) : 0;
+		}
+		static float Keys(KeyCode key, KeyCode other) { return GetKey(key) || GetKey(other) ? 1 : 0; }
 		public static bool GetMouseButton(int button) { return s_mouse[button]; }
 	}
 
