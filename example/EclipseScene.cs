@@ -27,6 +27,7 @@ public static partial class Scenes
 			Crossfader fader = main.AddComponent<Crossfader>();
 			fader.PreviousCamera = previous.GetComponent<Camera>();
 			fader.CurrentCameraTransitionClip = Clip("FadeIn", 1.5f);
+			fader.CurrentCameraTransitionClip.SetCurve("", typeof(Crossfader), "Alpha", AnimationCurve.Linear(0, 0, 1.5f, 1));
 			fader.PreviousCameraTransitionClip = Clip("FadeOut", 1.5f);
 			fader.CurrentCameraResolution = fader.PreviousCameraResolution = 0.5f;
 			fader.RunOnlyOnce = true;
@@ -35,6 +36,10 @@ public static partial class Scenes
 			foreach (Type effect in new[] { typeof(EclipseAmbientObscurance), typeof(EclipseAntialiasing), typeof(EclipseBloom),
 				typeof(EclipseChromaticAberration), typeof(EclipseDepthOfField), typeof(EclipseFisheye), typeof(EclipseNoiseAndScratches), typeof(EclipseVignette) })
 				main.AddComponent(effect);
+			EclipseVignette vignette = main.GetComponent<EclipseVignette>();
+			Field(vignette, "_vignetteShader", Shader.Find("Hidden/EclipseVignetting"));
+			Field(vignette, "_separableBlurShader", Shader.Find("Hidden/EclipseSeparableBlur"));
+			Field(vignette, "_chromaticAberrationShader", Shader.Find("Hidden/EclipseChromaticAberration"));
 			main.AddComponent<SphereCollider>();
 			main.AddComponent<Rigidbody>().velocity = new Vector3(0, 0, 4);
 

@@ -46,6 +46,18 @@ public class EclipseTests : EngineTest
 	}
 
 	[Fact]
+	public void CrossfadeAlphaRisesFromZeroTowardOneAlongItsTransitionClip()
+	{
+		Load();
+		Host.Run(0.04f);
+		Assert.Contains("_NextAlpha=0.013 ", Draw("Lorrorio/Eclipse/Transition/Crossfade"));
+		Host.Run(0.72f);
+		Assert.Contains("_NextAlpha=0.493 ", Draw("Lorrorio/Eclipse/Transition/Crossfade"));
+		Host.Run(0.72f);
+		Assert.Contains("_NextAlpha=0.973 ", Draw("Lorrorio/Eclipse/Transition/Crossfade"));
+	}
+
+	[Fact]
 	public void CrossfadeAtCinematicRendersBothCamerasEveryFrameAndBlendsOnce()
 	{
 		Load();

@@ -34,10 +34,10 @@ namespace Eclipse
         protected override void Start()
         {
             // Shaders are assigned before base.Start so the base effect starts with the serialized
-            // shaders, else the ShaderProvider's.
-            vignetteShader = CheckShader(ref _vignetteShader, SingletonBehaviour<ShaderProvider>.Instance[EclipseShader.Vignetting]);
-            separableBlurShader = CheckShader(ref _separableBlurShader, SingletonBehaviour<ShaderProvider>.Instance[EclipseShader.SeparableBlur]);
-            chromAberrationShader = CheckShader(ref _chromaticAberrationShader, SingletonBehaviour<ShaderProvider>.Instance[EclipseShader.ChromaticAberration]);
+            // shader references.
+            vignetteShader = _vignetteShader;
+            separableBlurShader = _separableBlurShader;
+            chromAberrationShader = _chromaticAberrationShader;
             SynchronizeSettings();
             // Set after SynchronizeSettings, so the base aberration value always ends up at zero
             // at start.
