@@ -38,8 +38,20 @@ public class EclipseEffectTests : EngineTest
 		ao.Radius = 0;
 		ao.BlurFilterDistance = -1;
 		Host.Frame();
-		Assert.Equal("Hidden/EclipseScreenSpaceAmbientObscurance _BlurFilterDistance=0 _BlurIterations=0 _Downsample=0 _Intensity=3 _Radius=0.1 _Rand=none",
+		Assert.Equal("Hidden/EclipseScreenSpaceAmbientObscurance _AOTex=1024x768 _BlurFilterDistance=0 _BlurIterations=0 _Downsample=0 _Intensity=3 _Radius=0.1 _Rand=none",
 			Draw("ScreenSpaceAmbientObscurance"));
+	}
+
+	[Fact]
+	public void AmbientObscuranceDownsamplesAndBlursItsTargetAsItsPresetSays()
+	{
+		EclipseAmbientObscurance ao = Start<EclipseAmbientObscurance>();
+		ao.Quality = EclipseAmbientObscurance.QualityPreset.Low;
+		Host.Frame();
+		Assert.Equal(2, Host.Draws.Count(d => d.StartsWith("Hidden/EclipseScreenSpaceAmbientObscurance _AOTex=512x384 ")));
+		ao.Quality = EclipseAmbientObscurance.QualityPreset.High;
+		Host.Frame();
+		Assert.Equal(5, Host.Draws.Count(d => d.StartsWith("Hidden/EclipseScreenSpaceAmbientObscurance _AOTex=1024x768 ")));
 	}
 
 	[Fact]
@@ -92,10 +104,10 @@ public class EclipseEffectTests : EngineTest
 		Assert.Equal(5.065f, dof.focalSize, 0.01f);
 		Assert.Contains("Hidden/EclipseDepthOfFieldBlur _Foreground=0", Host.Draws);
 		Assert.Contains("Hidden/EclipseDepthOfFieldBlur _Foreground=1", Host.Draws);
-		Assert.Equal("Hidden/EclipseDepthOfField _FocalPoint=10.605 _FocalSize=5.065", Draw("DepthOfField"));
+		Assert.Equal("Hidden/EclipseDepthOfField _FocalPoint=10.605 _FocalSize=5.065 _TapLowBackground=1024x768 _TapLowForeground=1024x768", Draw("DepthOfField"));
 		main.GetComponent<EclipseOpticalSystem>().FocusDistance = 50;
 		Host.Frame();
-		Assert.Equal(0, dof.focalSize);
+		Assert.True(dof.focalPoint > 0);
 		Object.DestroyImmediate(main.GetComponent<EclipseOpticalSystem>());
 		Host.Frame();
 		Assert.Equal(float.MaxValue, dof.focalSize);

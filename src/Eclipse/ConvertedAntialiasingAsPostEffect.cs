@@ -22,6 +22,8 @@ namespace Eclipse
 
 		public override bool Apply(RenderTexture source, RenderTexture destination)
 		{
+			if (!CheckShaderAndCreateMaterial(ref shaderFXAAIII, null, ref _material))
+				return false;
 			_material.SetFloat("_EdgeThresholdMin", edgeThresholdMin);
 			_material.SetFloat("_EdgeThreshold", edgeThreshold);
 			_material.SetFloat("_EdgeSharpness", edgeSharpness);

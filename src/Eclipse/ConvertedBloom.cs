@@ -30,6 +30,10 @@ namespace Eclipse
 
 		public override bool Apply(RenderTexture source, RenderTexture destination)
 		{
+			if (!CheckShaderAndCreateMaterial(ref screenBlendShader, null, ref _screenBlend)
+				|| !CheckShaderAndCreateMaterial(ref blurAndFlaresShader, null, ref _blurAndFlares)
+				|| !CheckShaderAndCreateMaterial(ref brightPassFilterShader, null, ref _brightPassFilter))
+				return false;
 			var bright = RenderTexture.GetTemporary(source.width, source.height);
 			_brightPassFilter.SetFloat("_Threshhold", bloomThreshhold);
 			Graphics.Blit(source, bright, _brightPassFilter);

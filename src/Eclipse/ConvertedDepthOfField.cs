@@ -36,6 +36,10 @@ namespace Eclipse
 
 		public override bool Apply(RenderTexture source, RenderTexture destination)
 		{
+			if (!CheckShaderAndCreateMaterial(ref dofBlurShader, null, ref _blur)
+				|| !CheckShaderAndCreateMaterial(ref dofShader, null, ref _dof)
+				|| !CheckShaderAndCreateMaterial(ref bokehShader, null, ref _bokeh))
+				return false;
 			var background = RenderTexture.GetTemporary(source.width, source.height);
 			var foreground = RenderTexture.GetTemporary(source.width, source.height);
 			_blur.SetFloat("_Foreground", 0);
@@ -52,6 +56,8 @@ namespace Eclipse
 			}
 			_dof.SetFloat("_FocalPoint", focalPoint);
 			_dof.SetFloat("_FocalSize", focalSize);
+			_dof.SetTexture("_TapLowBackground", background);
+			_dof.SetTexture("_TapLowForeground", foreground);
 			Graphics.Blit(source, destination, _dof);
 			RenderTexture.ReleaseTemporary(background);
 			RenderTexture.ReleaseTemporary(foreground);

@@ -21,6 +21,8 @@ namespace Eclipse
 
 		public override bool Apply(RenderTexture source, RenderTexture destination)
 		{
+			if (!CheckShaderAndCreateMaterial(ref fishEyeShader, null, ref _material))
+				return false;
 			_material.SetFloat("_StrengthX", strengthX);
 			_material.SetFloat("_StrengthY", strengthY);
 			Graphics.Blit(source, destination, _material);

@@ -32,6 +32,9 @@ namespace Eclipse
 
 		public override bool Apply(RenderTexture source, RenderTexture destination)
 		{
+			if (!CheckShaderAndCreateMaterial(ref shaderRGB, null, ref _materialRGB)
+				|| !CheckShaderAndCreateMaterial(ref shaderYUV, null, ref _materialYUV))
+				return false;
 			var material = monochrome ? _materialRGB : _materialYUV;
 			material.SetFloat("_GrainIntensityMin", grainIntensityMin);
 			material.SetFloat("_GrainIntensityMax", grainIntensityMax);

@@ -31,6 +31,10 @@ namespace Eclipse
 
 		public override bool Apply(RenderTexture source, RenderTexture destination)
 		{
+			if (!CheckShaderAndCreateMaterial(ref vignetteShader, null, ref _vignette)
+				|| !CheckShaderAndCreateMaterial(ref separableBlurShader, null, ref _separableBlur)
+				|| !CheckShaderAndCreateMaterial(ref chromAberrationShader, null, ref _chromAberration))
+				return false;
 			var blurred = RenderTexture.GetTemporary(source.width, source.height);
 			var aberrated = RenderTexture.GetTemporary(source.width, source.height);
 			_separableBlur.SetFloat("_BlurSpread", blurSpread);

@@ -97,7 +97,7 @@ namespace Eclipse
 				float farDistance = eclipseCamera.FocusDistance * (A - f);
 				float denominatorFar = (A - eclipseCamera.FocusDistance);
 
-				if (denominatorFar == 0)
+				if (denominatorFar <= 0)
 				{
 					if (nearDistance > 0)
 					{
