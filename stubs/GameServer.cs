@@ -2,6 +2,8 @@
 // configuration and the currency, state and high-score services, each answered as <response> and <checksum>
 // (keyed SHA-256, the game's LegoAPI scheme). Addresses is the setting that points the addresses the code
 // names at it. Faults makes a service answer "error", "silence", "checksum" (a wrong one) or "text" (not XML).
+// A deposit, withdraw, state put or score save is taken only by POST (405) with a token that the token endpoint
+// issued (403); path pieces are unescaped before the checksum check and storage.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,6 +32,7 @@ public static class GameServer
 	public static int Balance;
 	public static string State = "", Score = "0";
 	static string s_key;
+	static readonly HashSet<string> s_tokens = new HashSet<string>();
 	static HttpListener s_listener;
 
 	public static void Start(string key)
@@ -71,6 +74,7 @@ public static class GameServer
 		string body = new StreamReader(context.Request.InputStream).ReadToEnd();
 		string name = null, fault, text;
 		string[] args = new string[0];
+		bool signed = false;
 		int status = 200;
 		string reason = "OK";
 		if (path == "www/" + EndpointsPath) name = "endpoints";
@@ -80,7 +84,8 @@ public static class GameServer
 			string route = "www/" + Services + s_services[i, 1].Split('{')[0].TrimEnd('/');
 			if (path != route && !path.StartsWith(route + "/")) continue;
 			name = s_services[i, 0];
-			args = path.Substring(route.Length).TrimStart('/').Split('/');
+			signed = s_services[i, 1].EndsWith("{token}");
+			args = Array.ConvertAll(path.Substring(route.Length).TrimStart('/').Split('/'), Uri.UnescapeDataString);
 		}
 		lock (Faults)
 		{
@@ -90,7 +95,9 @@ public static class GameServer
 			else if (fault == "error") { status = 500; reason = "Internal Server Error"; text = ""; }
 			else if (name == "endpoints") text = EndpointsXml();
 			else if (name == "legoidconfiguration") text = "{\"Experience\":\"MyCity\",\"Locale\":\"en-us\",\"Version\":2}";
+			else if (signed && context.Request.HttpMethod != "POST") { status = 405; reason = "Method Not Allowed"; text = ""; }
 			else if (context.Request.HttpMethod == "POST" && body != Checksum(string.Join("", args))) { status = 403; reason = "Bad checksum"; text = ""; }
+			else if (signed && !s_tokens.Contains(args[args.Length - 1])) { status = 403; reason = "Unknown token"; text = ""; }
 			else
 			{
 				string response = Serve(name, args, ref status, ref reason);
@@ -110,7 +117,10 @@ public static class GameServer
 		int amount;
 		switch (name)
 		{
-			case "token-get": return Guid.NewGuid().ToString("N");
+			case "token-get":
+				string token = Guid.NewGuid().ToString("N");
+				s_tokens.Add(token);
+				return token;
 			case "currency-deposit":
 			case "currency-withdraw":
 				int.TryParse(args[0], out amount);

@@ -1,6 +1,7 @@
 // Replacement for the identity service's SDK (LEGOIDFacade, SCREEN_ROTATION). No sign-in service is here: LogIn
 // signs in the stand-in's user (userName, publicUserId; signedIn: nobody at first). Answers go by SendMessage to
-// the object and methods named in SetUpCallbackParameters, on a later frame; set-up and requests are real HTTP.
+// the object and methods named in SetUpCallbackParameters, on a later frame; set-up and requests are real HTTP, and
+// one made while Application.internetReachability is NotReachable answers its failed method ("Network unreachable").
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using UnityEngine;

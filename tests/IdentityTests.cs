@@ -128,7 +128,33 @@ public class IdentityTests : EngineTest
 		Feed("load City", "wait 0.1", "send LegoID Deposit", "send LegoID GetBalance", "send LegoID GetState", "send LegoID SetState quiet-town", "wait 0.1");
 		Assert.Equal(1, Count("[sdk] POST"));
 		Assert.False(Logged("[sdk] GET https://www"));
-		Assert.Equal("quiet-town", GameServer.State);
+		Assert.True(Logged("[sdk] LEGOIDGenericPostRequestFailed 403 Unknown token"));
+		Assert.Equal("", GameServer.State);
+	}
+
+	[Fact]
+	public void AnOfflineRequestFailsOnALaterFrameAndTheQueueGoesOn()
+	{
+		City();
+		Feed("press Collect 100 studs", "network NotReachable", "press Deposit");
+		Assert.False(Logged("[ui] TransferResultReceived"));
+		Feed("wait 0.1");
+		Assert.True(Logged("[sdk] LEGOIDGetRequestFailed Network unreachable") && Logged("[ui] TransferResultReceived False"));
+		Feed("network ReachableViaLocalAreaNetwork", "press Balance", "wait 0.1");
+		Assert.True(Logged("[sdk] LEGOIDGetRequestUpdate <result><response>0</response>"));
+	}
+
+	[Fact]
+	public void TheServerTakesSignedRequestsOnlyByPostWithAnIssuedTokenAndUnescapesThem()
+	{
+		Feed("load LEGOIDTest", "wait 0.1", "press Show Log In", "wait 0.1");
+		LegoID.SendMessage("GetToken");
+		LegoID.SendMessage("SetState", "old town");
+		Feed("wait 0.2");
+		Assert.Equal("old town", GameServer.State);
+		Feed("type 1 https://www.toyservices.example/city/services/city/mycity/currency.svc/deposit/500/no-token", "press Apply endpoint change", "press Call endpoint", "wait 0.1");
+		Assert.True(Logged("[sdk] LEGOIDGetRequestFailed 405 Method Not Allowed"));
+		Assert.Equal(0, GameServer.Balance);
 	}
 
 	[Fact]
