@@ -13,6 +13,8 @@ public static partial class Scenes
 		Verbs["particles"] = a => { foreach (ParticleSystem p in Object.FindObjectsOfType(typeof(ParticleSystem))) Console.WriteLine("particles: " + p.name + " gravity " + p.gravityModifier.ToString("F2")); };
 		Host.RegisterScene("ThiefRaid", () =>
 		{
+			//the walkable area: a little larger than the streets, x -32..32, z -28..42
+			Host.WalkableArea = new Rect(-32, -28, 64, 70);
 			GameObject grayArea = Host.Prefab("GrayArea");
 
 			GameObject player = Put("Player", 0, 0, 0);

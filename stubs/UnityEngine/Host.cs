@@ -48,6 +48,7 @@ namespace UnityEngine
 			PlayerPrefs.s_values.Clear(); GUI.s_press = null; GUI.s_typed.Clear(); GUI.s_lastDrawn.Clear(); GUI.skin = null;
 			Random.s_random = new System.Random(1);
 			PhysicsStep.Reset();
+			WalkableArea = null;
 			if (OnReset != null) OnReset();
 		}
 
