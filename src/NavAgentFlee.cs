@@ -84,10 +84,12 @@ public class NavAgentFlee : MonoBehaviour
 			Vector3 force = Vector3.zero;
 			//our destination
 			Vector3 destination = Vector3.zero;
-			//if we're stuck, we back off
+			//if we're stuck, we back off, 5 units behind us, still facing where we were headed
+			m_agent.updateRotation = !m_stuck;
 			if(m_stuck)
 			{
 				force = -transform.forward;
+				destination = transform.position + force * 5;
 			}
 			else
 			{

@@ -70,6 +70,11 @@ public class NavAgentWander : MonoBehaviour
 			//set agent destination
 			m_agent.SetDestination(destination);
 		}
+		else
+		{
+			//on a break, stay where we are
+			m_agent.SetDestination(transform.position);
+		}
 	}
 
 	//switch between home to provide a nice bouncing effect between agents

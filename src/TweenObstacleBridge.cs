@@ -11,6 +11,7 @@ public class TweenObstacleBridge : MonoBehaviour, ITweenObstacle
 	protected bool m_ended;
 	private Vector3 m_from;
 	private float m_time;
+	private string m_typeBool;
 
 	//----------------
 	// CROSSING
@@ -20,6 +21,15 @@ public class TweenObstacleBridge : MonoBehaviour, ITweenObstacle
 		m_nodes = nodes;
 		m_index = 0;
 		m_from = transform.position;
+		//the first node's trigger starts the animation, else the bool named after the type
+		Animator anim = GetComponentInChildren<Animator>();
+		if(anim != null)
+		{
+			if(string.IsNullOrEmpty(nodes[0].triggerName))
+				anim.SetBool(m_typeBool = animationType.ToString(), true);
+			else
+				anim.SetBool(nodes[0].triggerName, true);
+		}
 		SendMessage("OnSetMovementEnabled", false, SendMessageOptions.DontRequireReceiver);
 	}
 
@@ -51,6 +61,9 @@ public class TweenObstacleBridge : MonoBehaviour, ITweenObstacle
 	public virtual void End()
 	{
 		m_ended = true;
+		Animator anim = GetComponentInChildren<Animator>();
+		if(anim != null && m_typeBool != null)
+			anim.SetBool(m_typeBool, false);
 		SendMessage("OnSetMovementEnabled", true, SendMessageOptions.DontRequireReceiver);
 		Destroy(this);
 	}

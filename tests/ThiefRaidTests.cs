@@ -49,15 +49,18 @@ public class ThiefRaidTests : EngineTest
 	}
 
 	[Fact]
-	public void Flee_StandingStillFiveSecondsBacksOffForFive()
+	public void Flee_StandingStillFiveSecondsBacksOffForFiveThenFleesAgain()
 	{
 		Load();
-		Put("Thief3", 0, 30, Vector3.forward);
+		Vector3 back = -Vector3.forward;
+		Put("Thief3", 0, 30, back);
 		Go("Thief3").GetComponent<NavMeshAgent>().speed = 0;
 		Host.Run(5.5f);
 		Go("Thief3").GetComponent<NavMeshAgent>().speed = 3.5f;
 		Host.Run(2);
-		Assert.True(At("Thief3").z < 24);
+		Assert.True(At("Thief3").z > 36 && Go("Thief3").transform.forward == back);
+		Host.Run(3);
+		Assert.NotEqual(back, Go("Thief3").transform.forward);
 	}
 
 	static float BridgePull(float weight, float bridgeHeight)
@@ -86,10 +89,10 @@ public class ThiefRaidTests : EngineTest
 		walker.minWaiting = walker.maxWaiting = 1;
 		Host.Run(0.9f);
 		Assert.Equal(new Vector3(-20, 0, -20), At("Walker1"));
-		Vector3[] v = new Vector3[4];
-		for (int i = 0; i < 4; i++) { Host.Run(i == 0 ? 0.4f : 0.5f); v[i] = agent.velocity; }
-		Assert.True(Vector3.Angle(v[0], v[1]) > 5 && v[0].magnitude > 3);
-		Assert.True(Vector3.Angle(v[2], v[3]) < 0.1f && v[2].magnitude > 3);
+		Vector3[] v = new Vector3[8];
+		for (int i = 0; i < 8; i++) { Host.Run(i == 0 ? 0.4f : 0.5f); v[i] = agent.velocity; }
+		Assert.True(Vector3.Angle(v[0], v[1]) > 5 && v[0].magnitude > 3 && v[4].magnitude > 3);
+		Assert.All(new[] { v[2], v[3], v[6], v[7] }, pause => Assert.Equal(Vector3.zero, pause));
 	}
 
 	[Fact]
@@ -187,6 +190,17 @@ public class ThiefRaidTests : EngineTest
 		Put("Player", 10, 3, Vector3.forward);
 		Host.Frame();
 		Assert.Equal(1, dust.gravityModifier, 3);
+	}
+
+	[Fact]
+	public void Crossing_AnimatesTheTypeOrTheFirstNodesTrigger()
+	{
+		Load();
+		Put("Player", 8.5f, 0, Vector3.right);
+		Host.Run(1.2f);
+		Put("Player", -8.5f, 0, Vector3.left);
+		Host.Run(0.1f);
+		Assert.Equal(new[] { "[anim] PlayerModel Roll = True", "[anim] PlayerModel Roll = False", "[anim] PlayerModel Grab = True" }, Host.Logs.Where(l => l.StartsWith("[anim]")));
 	}
 
 	[Fact]
