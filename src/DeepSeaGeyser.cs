@@ -66,9 +66,8 @@ public class DeepSeaGeyser : MonoBehaviour
 		
 		m_isEmitting = true;
 		
-		// Restarts the cycle by nesting a new run, so each on/off period waits for the next one to
-		// finish.
-		yield return StartCoroutine("ParticlesCoroutine");
+		// Restarts the cycle with a new run, and this one ends.
+		StartCoroutine("ParticlesCoroutine");
 	}
 	
 	private IEnumerator ParticlesOffCoroutine()
@@ -81,7 +80,7 @@ public class DeepSeaGeyser : MonoBehaviour
 		
 		m_isEmitting = true;
 		
-		yield return StartCoroutine("ParticlesCoroutine");
+		StartCoroutine("ParticlesCoroutine");
 	}
 	
 	void OnTriggerEnter(Collider other) 

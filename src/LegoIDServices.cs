@@ -62,6 +62,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
     private string endpointPath = "https://www.toyservices.example/en-us/applicationconfiguration/api/config/city/mycity/ios";
 
     private float m_timeout = 10f;
+    private int lateAnswers = 0;    // answers still due for requests that timed out
     #endregion
 
     #region Callbacks
@@ -83,7 +84,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
         Messenger<string, string>.AddListener("PostRequestComplete", OnPostRequestComplete);
         Messenger<string, string>.AddListener("GenericPostRequestComplete", OnGenericPostRequestComplete);
 
-        Messenger<string>.AddListener("RequestFail", OnRequestFailed);
+        Messenger<string>.AddListener("RequestFail", OnRequestFailReceived);
         Messenger.AddListener("AuthenticationComplete", OnAuthenticationComplete);
     }
 
@@ -364,8 +365,8 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
             service.name = DEPOSIT;
 
             Debug.Log("Deposit " + User.instance.GetStuds());
-            // The amount is read when the request is queued, not when it is sent. The success
-            // handler reads GetStuds again for its event and analytics.
+            // The amount is read when the request is queued, not when it is sent. The handlers
+            // report this amount.
             service.args.Add( User.instance.GetStuds().ToString());
 
             servicesQueue.Add(service);
@@ -485,7 +486,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
     private void OnGetRequestComplete(string response, string checksum)
     {
         // Pop-Out current service from the services list
-        if (servicesQueue.Count > 0)
+        if (!IsLateAnswer() && servicesQueue.Count > 0)
         {
             // Token responses are masked in the log. Every other response is logged in full.
             string loggedResponse = servicesQueue[0].name == LegoIDServices.TOKEN ? "[token]" : response;
@@ -519,7 +520,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
     /// </summary>
     private void OnPostRequestComplete(string response, string checksum)
     {
-        if (servicesQueue.Count > 0)
+        if (!IsLateAnswer() && servicesQueue.Count > 0)
         {
             Debug.Log("Service ended:: " + servicesQueue[0].name + "; Request data: " + response + "," + checksum);
 
@@ -538,7 +539,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
 
     private void OnGenericPostRequestComplete(string response, string checksum)
     {
-        if (servicesQueue.Count > 0)
+        if (!IsLateAnswer() && servicesQueue.Count > 0)
         {
             Debug.Log("Generic post - Service ended:: " + servicesQueue[0].name + "; Request data: " + response + "," + checksum);
 
@@ -642,9 +643,30 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
         // while the timer runs.
         LegoService service = servicesQueue[0];
         OnRequestFailed("Request TimeOut");
-        // Set after OnRequestFailed runs, so the failure branch for this service still runs. The
-        // flag then makes a late response skip handling, if that object is still in the queue.
+        // Set after OnRequestFailed runs, so the failure branch for this service still runs. That
+        // dropped it and sent the next one, so its own answer, if it still comes, is not the
+        // head's: it is counted to be dropped.
         service.hasTimedOut = true;
+        lateAnswers++;
+    }
+
+    // A failure that the SDK answers, unlike the timeout's own, may be a late answer.
+    private void OnRequestFailReceived(string errorMsg)
+    {
+        if (!IsLateAnswer())
+        {
+            OnRequestFailed(errorMsg);
+        }
+    }
+
+    private bool IsLateAnswer()
+    {
+        if (lateAnswers == 0)
+        {
+            return false;
+        }
+        lateAnswers--;
+        return true;
     }
     #endregion
 
@@ -668,9 +690,8 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
                 case GETSTATE:
                     break;
                 case DEPOSIT:
-                    // The current stud count is reported as the deposited amount, not the queued
-                    // argument.
-                    int amount = User.instance.GetStuds();
+                    // The queued argument is the deposited amount.
+                    int amount = int.Parse(service.args[0]);
                     Messenger<int>.Broadcast("StudsDeposited", amount);
                     Messenger<bool>.Broadcast("TransferResultReceived", true, MessengerMode.DONT_REQUIRE_LISTENER);
                     Dictionary<string,string> analytics = new Dictionary<string, string>();
@@ -798,7 +819,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
                         Dictionary<string,string> analytics = new Dictionary<string, string>();
                         analytics["category"] = "Stud_Transfer";
                         analytics["action"] = "Deposit failed";
-                        analytics["label"] = User.instance.GetStuds().ToString();
+                        analytics["label"] = service.args[0];
                         AnalyticsManager.instance.LogEvent(analytics);
                         // The queue is replaced first, so the RemoveAt below finds it empty and
                         // removes nothing.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Drops prefab copies along this object's path, spaced by a random distance and kept apart by
@@ -10,6 +11,7 @@ public class ObjectDropper : MonoBehaviour
 	private int m_count;					//current count of drops collided with
 	private float m_distance;				//distance left before another prefab can be dropped
 	private Vector3 m_lastPosition;			//previous position of this object
+	private List<GameObject> m_dropped = new List<GameObject>();	//drops made, destroyed ones included
 	public int totalDrops = 50;				//total drops
 	public int maxDrops = 10;				//max drops at any given time
 	public GameObject prefab;
@@ -64,7 +66,7 @@ public class ObjectDropper : MonoBehaviour
 			m_distance = Mathf.Max(m_distance - (m_lastPosition - transform.position).magnitude, 0);
 		}
 			//if ready to drop, and if gray areas are not empty, and if we have missing drops
-		else if(m_count <= 0 && totalDrops - drops < maxDrops)
+		else if(m_count <= 0 && m_dropped.FindAll(d => d != null).Count < maxDrops)
 		{
 			Drop();
 		}
@@ -84,6 +86,7 @@ public class ObjectDropper : MonoBehaviour
 
 		//spawn gray areas
 		GameObject prefabInstance = Instantiate(prefab, transform.position + new Vector3(0, 1, 0), Quaternion.identity) as GameObject;
+		m_dropped.Add(prefabInstance);
 		//create a blocking area
 		GameObject blocker = new GameObject("Blocker");
 		blocker.tag ="Blocker";

@@ -197,7 +197,7 @@ public class PhysicSubmarine : PhysicsVehicleBase
 		
 		while(m_slowDownTime < param.x)
 		{
-			m_slowDownTime += Time.fixedDeltaTime;
+			m_slowDownTime += Time.deltaTime;
 			
 			maxSpeed = Mathf.Lerp(maxSpeed, param.y, m_slowDownTime / param.x);
 			
@@ -217,7 +217,7 @@ public class PhysicSubmarine : PhysicsVehicleBase
 		
 		while(m_time < 1f)
 		{
-			m_time += Time.fixedDeltaTime;
+			m_time += Time.deltaTime;
 
 			if(turn > 180f)
 			{
@@ -245,7 +245,7 @@ public class PhysicSubmarine : PhysicsVehicleBase
 		
 		while(m_time < 1f)
 		{
-			m_time += Time.fixedDeltaTime;
+			m_time += Time.deltaTime;
 			
 			submarine.localRotation = Quaternion.Euler(Vector3.Lerp(Vector3.zero, Vector3.forward * 360, m_time));
 			

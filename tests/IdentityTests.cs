@@ -189,6 +189,23 @@ public class IdentityTests : EngineTest
 	}
 
 	[Fact]
+	public void AnAnswerAfterItsTimeoutIsDroppedAndTheNextServiceWaitsForItsOwn()
+	{
+		GameServer.Faults["currency-balance"] = GameServer.Faults["state-get"] = "silence";
+		City();
+		LegoID.SendMessage("GetBalance");
+		LegoID.SendMessage("GetState");
+		LegoID.SendMessage("GetToken");
+		Feed("wait 10.1");
+		Assert.True(Logged("[sdk] GET https://www.toyservices.example/city/services/city/mycity/state.svc/get"));
+		LegoID.SendMessage("LEGOIDGetRequestUpdate", "<result><response>0</response><checksum>0</checksum></result>");
+		Feed("wait 0.1");
+		Assert.False(Logged("currency.svc/token"));
+		Feed("wait 10");
+		Assert.True(Logged("[sdk] GET https://www.toyservices.example/city/services/city/mycity/currency.svc/token"));
+	}
+
+	[Fact]
 	public void AFailedTokenEmptiesTheQueue()
 	{
 		GameServer.Faults["token-get"] = "error";

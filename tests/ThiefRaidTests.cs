@@ -110,6 +110,10 @@ public class ThiefRaidTests : EngineTest
 			Assert.Equal("GrayArea(Clone)", blockers[i].transform.parent.name);
 			if (i > 0) Assert.True(Vector3.Distance(blockers[i].transform.position, blockers[i - 1].transform.position) > blockers[i - 1].radius);
 		}
+		Object.Destroy(blockers[0].transform.parent.gameObject);
+		for (int i = 200; i < 300; i++) { Go("Player").transform.position = new Vector3(0, 0, -0.2f * i); Host.Frame(); }
+		Assert.Equal(3, Blockers().Length);
+		Assert.Equal(46, Go("Player").GetComponent<ObjectDropper>().DropperLeft);
 	}
 
 	[Fact]

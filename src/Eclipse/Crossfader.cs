@@ -75,6 +75,16 @@ namespace Eclipse
 		}
 
 		/// <summary>
+		/// Destroys the transition material with the component.
+		/// </summary>
+		private void OnDestroy()
+		{
+			if (_transitionMaterial != null) {
+				DestroyImmediate(_transitionMaterial);
+			}
+		}
+
+		/// <summary>
 		/// If the transition is running, update the current state.
 		/// </summary>
 		private void Update()
@@ -222,6 +232,8 @@ namespace Eclipse
 		/// </summary>
 		private void HighQualitySetup()
 		{
+			PreviousCamera.enabled = true;
+			camera.enabled = true;
 			_rendersLeft = 2;
 		}
 

@@ -18,6 +18,7 @@ namespace Eclipse
 		RenderTexture _sourceAtmosphere;
 		RenderTexture _interpAtmosphere;
 		Texture2D _targetAtmosphere;
+		Texture2D _generatedAtmosphere;
 		Material _atmosphereInterpMaterial;
 		Material _atmosphereApplyMaterial;
 
@@ -49,7 +50,7 @@ namespace Eclipse
 			{
 				if (DefaultAtmosphere == null)
 				{
-					DefaultAtmosphere = GenerateDefaultAtmosphere();
+					DefaultAtmosphere = _generatedAtmosphere = GenerateDefaultAtmosphere();
 				}
 
 				_atmosphereInterpMaterial = new Material(SingletonBehaviour<ShaderProvider>.Instance[EclipseShader.Crossfade]);
@@ -75,6 +76,19 @@ namespace Eclipse
 			// Seeds the blend with the default grading, so the first transition starts from it.
 			Graphics.Blit(DefaultAtmosphere, _interpAtmosphere);
 			SetupAtmosphere();
+		}
+
+		void OnDestroy()
+		{
+			if (_initialized)
+			{
+				DestroyImmediate(_atmosphereInterpMaterial);
+				DestroyImmediate(_atmosphereApplyMaterial);
+				DestroyImmediate(_sourceAtmosphere);
+				DestroyImmediate(_interpAtmosphere);
+				if (_generatedAtmosphere != null)
+					DestroyImmediate(_generatedAtmosphere);
+			}
 		}
 
 		public void EnterVolume(EclipseAtmosphereVolume volume)

@@ -60,18 +60,23 @@ namespace Eclipse
 			
             else
             {
-                // With N passes the blits run source to buffer, N-2 times buffer to buffer, then
-                // buffer to destination; for 4 passes that is 1 + 2 + 1 = 4 blits.
+                // With N passes the blits run source to buffer, N-2 times buffer to a fresh buffer,
+                // then buffer to destination; for 4 passes that is 1 + 2 + 1 = 4 blits.
                 var buffer = RenderTexture.GetTemporary(source.width, source.height);
 
                 Graphics.Blit(source, buffer, _material);
 
                 for (int i = 2; i < _passes; ++i)
-                    Graphics.Blit(buffer, buffer, _material);
+                {
+                    var next = RenderTexture.GetTemporary(source.width, source.height);
+                    Graphics.Blit(buffer, next, _material);
+                    RenderTexture.ReleaseTemporary(buffer);
+                    buffer = next;
+                }
 
                 Graphics.Blit(buffer, destination, _material);
-                // The temporary texture is released in the same call that acquired it, so none is
-                // held between frames.
+                // The temporary textures are released in the same call that acquired them, so none
+                // is held between frames.
                 RenderTexture.ReleaseTemporary(buffer);
             }
             return true;

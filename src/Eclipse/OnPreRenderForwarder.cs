@@ -28,10 +28,8 @@ namespace Eclipse
         {
             if (go != null && handler != null)
             {
-                // Unsubscribe looks only at the first forwarder found, so handlers on any extra
-                // forwarders stay attached.
-                var forwarder = go.GetComponent<OnPreRenderForwarder>();
-                if (forwarder != null)
+                // Each Subscribe added its own forwarder, so the handler is removed from all of them.
+                foreach (var forwarder in go.GetComponents<OnPreRenderForwarder>())
                     forwarder.OnPreRenderFired -= handler;
             }
         }

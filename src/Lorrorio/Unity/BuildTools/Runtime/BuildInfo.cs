@@ -90,13 +90,13 @@ namespace Lorrorio.Unity.BuildTools.Runtime
             get { return (null != _buildInfoAsset) ? _buildInfoAsset.text : string.Empty; }
         }
 
-        [CommandButton("Client/App/Id", kAppEnvIdKey), ConsoleProperty(kAppEnvIdKey, "Id")]
+        [CommandButton("Client/App/Id", kAppIdKey), ConsoleProperty(kAppIdKey, "Id")]
         public static string clientAppId
         {
             get { return GetString(kAppIdKey); }
         }
 
-        [CommandButton("Client/App/Name", kAppEnvIdKey), ConsoleProperty(kAppEnvIdKey, "App Name")]
+        [CommandButton("Client/App/Name", kAppNameKey), ConsoleProperty(kAppNameKey, "App Name")]
         public static string clientAppName
         {
             get { return GetString(kAppNameKey); }
@@ -262,13 +262,13 @@ namespace Lorrorio.Unity.BuildTools.Runtime
             }
         }
 
-        [CommandButton("Client/App/Game Id", _AppGameIdKey), ConsoleProperty(kContentBundleBuildNeedsBuildingKey, "Game Id")]
+        [CommandButton("Client/App/Game Id", _AppGameIdKey), ConsoleProperty(_AppGameIdKey, "Game Id")]
         public static string AppGameId
         {
             get { return GetString(_AppGameIdKey); }
         }
 
-        [CommandButton("Client/App/Scene Load Id", _AppGameSceneLoadIdKey), ConsoleProperty(kContentBundleBuildNeedsBuildingKey, "Scene Load Id")]
+        [CommandButton("Client/App/Scene Load Id", _AppGameSceneLoadIdKey), ConsoleProperty(_AppGameSceneLoadIdKey, "Scene Load Id")]
         public static string AppGameSceneLoadId
         {
             get { return GetString(_AppGameSceneLoadIdKey); }
