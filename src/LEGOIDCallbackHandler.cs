@@ -254,7 +254,7 @@ public class LEGOIDCallbackHandler : IndestructibleSingletonBehaviour<LEGOIDCall
 		// read Authenticated from it. The reply also needs Data.PublicUserId.
 		logInInformation = JSonParser.Parse(currentUser);
 		Debug.Log("isAuthenticate " + Authenticated);
-        User.instance.userId = ((JsonValue)logInInformation["Data"]["PublicUserId"]).GetRaw().ToString();
+        User.instance.userId = ((JsonValue)logInInformation["Data"]["PublicUserId"]).GetRaw();
         Messenger.Broadcast("AuthenticationComplete");
 	}
 	

@@ -217,53 +217,53 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
             // XmlException is caught, so a missing node escapes the method, and the entries read
             // before it stay set.
             xnodes = xmlDoc.SelectNodes("/configuration/minimumversion");
-            version = xnodes[0].InnerXml.ToString();
+            version = xnodes[0].InnerXml;
 
             xnodes = xmlDoc.SelectNodes("/configuration/killswitch");
-            retired = xnodes[0].InnerXml.ToString();
+            retired = xnodes[0].InnerXml;
 
             xnodes = xmlDoc.SelectNodes(LEGAL_COOKIE);
             // The URLs are stored with &amp; turned back into a plain & so they can be requested
             // as-is.
-            COOKIE_URL = xnodes[0].InnerXml.ToString().Replace("&amp;", "&") as string;
+            COOKIE_URL = xnodes[0].InnerXml.Replace("&amp;", "&");
 
             xnodes = xmlDoc.SelectNodes(LEGAL_PRIVACY);
-            PRIVACY_URL = xnodes[0].InnerXml.ToString().Replace("&amp;", "&") as string;
+            PRIVACY_URL = xnodes[0].InnerXml.Replace("&amp;", "&");
 
             //////////
             // map the endpoint to a local variable
             xnodes = xmlDoc.GetElementsByTagName(LEGOIDCONFIGURATION);
-            servicesURL[LEGOIDCONFIGURATION] = xnodes[0].InnerXml.ToString().Replace("&amp;", "&") as string;
+            servicesURL[LEGOIDCONFIGURATION] = xnodes[0].InnerXml.Replace("&amp;", "&");
 
             xnodes = xmlDoc.GetElementsByTagName(TOKEN);
-            servicesURL[TOKEN] = xnodes[0].InnerXml.ToString().Replace("&amp;", "&") as string;
+            servicesURL[TOKEN] = xnodes[0].InnerXml.Replace("&amp;", "&");
 
             xnodes = xmlDoc.GetElementsByTagName(BALANCE);
-            servicesURL[BALANCE] = xnodes[0].InnerXml.ToString().Replace("&amp;", "&") as string;
+            servicesURL[BALANCE] = xnodes[0].InnerXml.Replace("&amp;", "&");
 
             xnodes = xmlDoc.GetElementsByTagName(DEPOSIT);
-            servicesURL[DEPOSIT] = xnodes[0].InnerXml.ToString().Replace("&amp;", "&") as string;
+            servicesURL[DEPOSIT] = xnodes[0].InnerXml.Replace("&amp;", "&");
 
             xnodes = xmlDoc.GetElementsByTagName(WITHDRAW);
-            servicesURL[WITHDRAW] = xnodes[0].InnerXml.ToString().Replace("&amp;", "&") as string;
+            servicesURL[WITHDRAW] = xnodes[0].InnerXml.Replace("&amp;", "&");
 
             xnodes = xmlDoc.GetElementsByTagName(GETHIGHSCORE);
-            servicesURL[GETHIGHSCORE] = xnodes[0].InnerXml.ToString().Replace("&amp;", "&") as string;
+            servicesURL[GETHIGHSCORE] = xnodes[0].InnerXml.Replace("&amp;", "&");
 
             xnodes = xmlDoc.GetElementsByTagName(SETHIGHSCORE);
-            servicesURL[SETHIGHSCORE] = xnodes[0].InnerXml.ToString().Replace("&amp;", "&") as string;
+            servicesURL[SETHIGHSCORE] = xnodes[0].InnerXml.Replace("&amp;", "&");
 
             xnodes = xmlDoc.GetElementsByTagName(LEADERBOARD);
-            servicesURL[LEADERBOARD] = xnodes[0].InnerXml.ToString().Replace("&amp;", "&") as string;
+            servicesURL[LEADERBOARD] = xnodes[0].InnerXml.Replace("&amp;", "&");
 
             xnodes = xmlDoc.GetElementsByTagName(MYLEADERBOARD);
-            servicesURL[MYLEADERBOARD] = xnodes[0].InnerXml.ToString().Replace("&amp;", "&") as string;
+            servicesURL[MYLEADERBOARD] = xnodes[0].InnerXml.Replace("&amp;", "&");
 
             xnodes = xmlDoc.GetElementsByTagName(GETSTATE);
-            servicesURL[GETSTATE] = xnodes[0].InnerXml.ToString().Replace("&amp;", "&") as string;
+            servicesURL[GETSTATE] = xnodes[0].InnerXml.Replace("&amp;", "&");
 
             xnodes = xmlDoc.GetElementsByTagName(SETSTATE);
-            servicesURL[SETSTATE] = xnodes[0].InnerXml.ToString().Replace("&amp;", "&") as string;
+            servicesURL[SETSTATE] = xnodes[0].InnerXml.Replace("&amp;", "&");
 
 
         }

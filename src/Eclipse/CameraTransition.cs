@@ -127,7 +127,7 @@ namespace Eclipse
 					Debug.LogWarning("Another transition was already active on the Game Object: stopping it.");
 					CurrentlyStartedTransition.EndTransition();
 				}
-				_activeTransitions[gameObject] = this as CameraTransition;
+				_activeTransitions[gameObject] = this;
 			}
 		}
 	}
