@@ -15,7 +15,7 @@ public class DeepSeaShark : MonoBehaviour
 	// PRIVATE VARIABLES
 	//----------------
 	
-	private float m_rotationX;
+	private float m_rotationY;
 	
 	private float m_speed;
 	
@@ -59,10 +59,10 @@ public class DeepSeaShark : MonoBehaviour
 		
 		iTween.RotateTo(gameObject, euler, 0.5f);
 		
-		Vector3 from = transform.localPosition + forward * m_fleeingDistance; 
+		Vector3 destination = transform.localPosition + forward * m_fleeingDistance; 
 		
 		// After 0.3 s it accelerates 100 units along the jittered heading over 1.5 s.
-		iTween.MoveTo(gameObject, iTween.Hash("position", from, "delay", 0.3f, "time", 1.5f, "islocal", true, "easetype", iTween.EaseType.easeInQuad));
+		iTween.MoveTo(gameObject, iTween.Hash("position", destination, "delay", 0.3f, "time", 1.5f, "islocal", true, "easetype", iTween.EaseType.easeInQuad));
 	}
 	
 	void OnDestroy()
@@ -78,13 +78,13 @@ public class DeepSeaShark : MonoBehaviour
 		
 		m_speed = pSpeed;
 		
-		m_rotationX = Random.Range(0, Mathf.PI * 2);
+		m_rotationY = Random.Range(0, Mathf.PI * 2);
 		
 		m_direction = Random.Range(0f, 1f) > 0.5f ? -1 : 1;
 		
 		m_rotation.x = 0;
 		
-		m_rotation.y = m_rotationX;
+		m_rotation.y = m_rotationY;
 		
 		m_rotation.z = 0;
 		

@@ -146,9 +146,9 @@ public class LEGOIDCallbackHandler : IndestructibleSingletonBehaviour<LEGOIDCall
 		get {
 			if (logInInformation != null) {
 				
-				bool n;
-                ((JsonValue)logInInformation["Data"]["Authenticated"]).GetAsBool(out n);
-				return n;
+				bool authenticated;
+                ((JsonValue)logInInformation["Data"]["Authenticated"]).GetAsBool(out authenticated);
+				return authenticated;
 				
 			} else {
 				return false;

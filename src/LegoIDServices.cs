@@ -310,7 +310,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
         {
             // Checked before adding: only the call that finds the queue empty starts it. Later
             // calls just append and run when the completion handlers advance the queue.
-            bool m_isEmpty = IsServicesQueueEmpty();
+            bool isEmpty = IsServicesQueueEmpty();
 
             LegoService service = new LegoService();
 
@@ -318,7 +318,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
 
             servicesQueue.Add(service);
 
-            if (m_isEmpty)
+            if (isEmpty)
             {
                 CallNextService();
             }
@@ -330,7 +330,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
     {
         if (callBackHandler.Authenticated)
         {
-            bool m_isEmpty = IsServicesQueueEmpty();
+            bool isEmpty = IsServicesQueueEmpty();
 
             LegoService service = new LegoService();
 
@@ -338,7 +338,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
 
             servicesQueue.Add(service);
 
-            if (m_isEmpty)
+            if (isEmpty)
             {
                 CallNextService();
             }
@@ -350,7 +350,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
     {
         if (callBackHandler.Authenticated)
         {
-            bool m_isEmpty = IsServicesQueueEmpty();
+            bool isEmpty = IsServicesQueueEmpty();
 
             // To deposit studs we need a token first
             LegoService tokenService = new LegoService();
@@ -371,7 +371,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
 
             servicesQueue.Add(service);
 
-            if (m_isEmpty)
+            if (isEmpty)
             {
                 CallNextService();
             }
@@ -383,7 +383,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
     {
         if (callBackHandler.Authenticated)
         {
-            bool m_isEmpty = IsServicesQueueEmpty();
+            bool isEmpty = IsServicesQueueEmpty();
 
             // To withdraw studs we need a token first
             LegoService tokenService = new LegoService();
@@ -401,7 +401,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
 
             servicesQueue.Add(service);
 
-            if (m_isEmpty)
+            if (isEmpty)
             {
                 CallNextService();
             }
@@ -413,7 +413,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
     {
         if (callBackHandler.Authenticated)
         {
-            bool m_isEmpty = IsServicesQueueEmpty();
+            bool isEmpty = IsServicesQueueEmpty();
 
             LegoService service = new LegoService();
 
@@ -421,7 +421,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
 
             servicesQueue.Add(service);
 
-            if (m_isEmpty)
+            if (isEmpty)
             {
                 CallNextService();
             }
@@ -432,7 +432,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
     public void SetState(string state)
     {
         // Unlike the other wrappers, this one does not check authentication.
-        bool m_isEmpty = IsServicesQueueEmpty();
+        bool isEmpty = IsServicesQueueEmpty();
         
         LegoService service = new LegoService();
         
@@ -440,7 +440,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
         service.args.Add(state);
         servicesQueue.Add(service);
 
-        if (m_isEmpty)
+        if (isEmpty)
         {
             CallNextService();
         }
@@ -451,7 +451,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
     {
         if (callBackHandler.Authenticated)
         {
-            bool m_isEmpty = IsServicesQueueEmpty();
+            bool isEmpty = IsServicesQueueEmpty();
 
             // To save a high score we need a token first
             LegoService tokenService = new LegoService();
@@ -469,7 +469,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
 
             servicesQueue.Add(service);
 
-            if (m_isEmpty)
+            if (isEmpty)
             {
                 CallNextService();
             }

@@ -138,9 +138,9 @@ public class RadarUI : MonoBehaviour
 				{
 					// A point radius units toward the treasure pins distant treasures on the rim,
 					// shown in gray. At distance 300 and radius 100 that is one third of the way.
-					Vector3 inverseRadius = Vector3.Lerp(m_target.position, treasurePosition, radius / distance);  
+					Vector3 rimPosition = Vector3.Lerp(m_target.position, treasurePosition, radius / distance);  
 					
-					position = m_target.InverseTransformPoint(inverseRadius) * m_ratio;
+					position = m_target.InverseTransformPoint(rimPosition) * m_ratio;
 					
 					m_uiTreasures[i].GetComponent<UISprite>().color = Color.gray;
 					m_uiTreasures[i].GetComponent<UISprite>().alpha = alpha;

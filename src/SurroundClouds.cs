@@ -5,15 +5,15 @@ using UnityEngine;
 /// </summary>
 public class SurroundClouds : MonoBehaviour 
 {
-	GameObject theGod;
+	GameObject m_player;
 	
 	void Start()
 	{
-		theGod = GameObject.FindGameObjectWithTag("Player");
+		m_player = GameObject.FindGameObjectWithTag("Player");
 	}
 	
 	void Update()
 	{
-		transform.position = new Vector3(theGod.transform.position.x, transform.position.y, theGod.transform.position.z);
+		transform.position = new Vector3(m_player.transform.position.x, transform.position.y, m_player.transform.position.z);
 	}
 }

@@ -63,18 +63,18 @@ namespace Eclipse
 			near = float.Epsilon;
 			far = float.MaxValue;
 
-			var eclipseCamera = GetComponent<EclipseOpticalSystem>();
+			var opticalSystem = GetComponent<EclipseOpticalSystem>();
 
-			if (eclipseCamera != null)
+			if (opticalSystem != null)
 			{
-				float f = eclipseCamera.FocalLength;
+				float f = opticalSystem.FocalLength;
 				// A = f²/(N·c) + f. Example: f=0.05, N=2, c=0.00003 gives A≈41.72.
-				float A = eclipseCamera.FocalLength * eclipseCamera.FocalLength / eclipseCamera.FNumber / eclipseCamera.CircleOfConfusionDiameter + eclipseCamera.FocalLength;
+				float A = opticalSystem.FocalLength * opticalSystem.FocalLength / opticalSystem.FNumber / opticalSystem.CircleOfConfusionDiameter + opticalSystem.FocalLength;
 				// With that A and a focus distance of 10, near ≈ 416.7/51.62 ≈ 8.07 and far ≈
 				// 416.7/31.72 ≈ 13.14.
-				float nearDistance = eclipseCamera.FocusDistance * (A - f);
+				float nearDistance = opticalSystem.FocusDistance * (A - f);
 
-				float denominatorNear = A + eclipseCamera.FocusDistance - 2 * eclipseCamera.FocalLength;
+				float denominatorNear = A + opticalSystem.FocusDistance - 2 * opticalSystem.FocalLength;
 
 				// On a zero denominator, the sign of the numerator picks an extreme instead of
 				// dividing.
@@ -94,8 +94,8 @@ namespace Eclipse
 					near = (nearDistance) / (denominatorNear);
 				}
 
-				float farDistance = eclipseCamera.FocusDistance * (A - f);
-				float denominatorFar = (A - eclipseCamera.FocusDistance);
+				float farDistance = opticalSystem.FocusDistance * (A - f);
+				float denominatorFar = (A - opticalSystem.FocusDistance);
 
 				if (denominatorFar <= 0)
 				{

@@ -380,10 +380,10 @@ namespace Lorrorio.Unity.BuildTools.Runtime
                         _buildInfoHashtable = Lorrorio.Core.Serializer.JsonDecode<Hashtable>(_buildInfoAsset.text, Lorrorio.Core.SerializationLibrary.MiniJSON);
                 }
             }
-            catch (Exception what)
+            catch (Exception exception)
             {
                 Debug.LogError("Problem reading BuildInfo.json, using default data for now");
-                Debug.LogException(what);
+                Debug.LogException(exception);
             }
             finally
             {
