@@ -67,14 +67,14 @@ public class DeepSeaShark : MonoBehaviour
 	
 	void OnDestroy()
 	{
-		Messenger<Vector3>.RemoveListener("SHARKS_FLEEING", OnSharkFleeing);
+		Messenger<Vector3>.RemoveListener(TreasureHunterEvents.SHARKS_FLEEING, OnSharkFleeing);
 	}
 	
 	public void Init(float pRadius, float pSpeed, float pYPos)
 	{
 		// Subscribes here rather than in Awake, so only sharks that were initialised react.
 		// OnDestroy removes it.
-		Messenger<Vector3>.AddListener("SHARKS_FLEEING", OnSharkFleeing);
+		Messenger<Vector3>.AddListener(TreasureHunterEvents.SHARKS_FLEEING, OnSharkFleeing);
 		
 		m_speed = pSpeed;
 		

@@ -274,8 +274,8 @@ public class LEGOIDCallbackHandler : IndestructibleSingletonBehaviour<LEGOIDCall
 			// Expects at least one response and one checksum element. The inner XML of the first
 			// of each is broadcast. Only XmlException is caught here.
 			xmlDocument.LoadXml(data);
-			XmlNodeList responseLst = xmlDocument.GetElementsByTagName("response");
-			XmlNodeList checksumLst = xmlDocument.GetElementsByTagName("checksum");
+			XmlNodeList responseLst = xmlDocument.GetElementsByTagName(LegoIDServices.RESPONSE);
+			XmlNodeList checksumLst = xmlDocument.GetElementsByTagName(LegoIDServices.CHECKSUM);
 			Messenger<string,string>.Broadcast("GetRequestComplete", responseLst[0].InnerXml, checksumLst[0].InnerXml);
 		} catch (XmlException) {
 			Debug.Log("The get request response data is not XML");
@@ -300,8 +300,8 @@ public class LEGOIDCallbackHandler : IndestructibleSingletonBehaviour<LEGOIDCall
 		xmlDocument.XmlResolver = null;
 		try {
 			xmlDocument.LoadXml(data);
-			XmlNodeList responseLst = xmlDocument.GetElementsByTagName("response");
-			XmlNodeList checksumLst = xmlDocument.GetElementsByTagName("checksum");
+			XmlNodeList responseLst = xmlDocument.GetElementsByTagName(LegoIDServices.RESPONSE);
+			XmlNodeList checksumLst = xmlDocument.GetElementsByTagName(LegoIDServices.CHECKSUM);
 			Messenger<string,string>.Broadcast("GetRequestComplete", responseLst[0].InnerXml, checksumLst[0].InnerXml);
 		} catch (XmlException) {
 			Debug.Log("The post request response data is not XML");
@@ -338,8 +338,8 @@ public class LEGOIDCallbackHandler : IndestructibleSingletonBehaviour<LEGOIDCall
 		xmlDocument.XmlResolver = null;
 		try {
 			xmlDocument.LoadXml(data);
-			XmlNodeList responseLst = xmlDocument.GetElementsByTagName("response");
-			XmlNodeList checksumLst = xmlDocument.GetElementsByTagName("checksum");
+			XmlNodeList responseLst = xmlDocument.GetElementsByTagName(LegoIDServices.RESPONSE);
+			XmlNodeList checksumLst = xmlDocument.GetElementsByTagName(LegoIDServices.CHECKSUM);
 			Messenger<string,string>.Broadcast("GenericPostRequestComplete", responseLst[0].InnerXml, checksumLst[0].InnerXml);
 		} catch (XmlException) {
 			Debug.Log("The get request response data is not XML");

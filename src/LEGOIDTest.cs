@@ -31,7 +31,7 @@ public class LEGOIDTest : MonoBehaviour {
 	private float heightFloat;
 
 	private string localizationString;
-	private string endpointTest = "https://www.toyservices.example/city/services/city/mycity/currency.svc/balance";
+	private string endpointTest = ENDPOINT_CALL_DEFAULT_PATH;
 	private string experience;
 	private string endpointConfiguratorPath = String.Empty;
 	private string endpointCallPath = String.Empty;

@@ -75,7 +75,7 @@ public class SharkBunch : MonoBehaviour
 			
 			// Sends the player's heading so each shark flees roughly the way the submarine is
 			// facing.
-			Messenger<Vector3>.Broadcast("SHARKS_FLEEING", other.transform.forward);
+			Messenger<Vector3>.Broadcast(TreasureHunterEvents.SHARKS_FLEEING, other.transform.forward);
 		}
 	}
 }

@@ -12,10 +12,10 @@ public class TreasureCollector : MonoBehaviour
 			FindObjectOfType<RadarUI>().UpdateTreasures(transform);
 		
 			// TreasureSpawnPoints counts this message toward the win.
-			Messenger.Broadcast("FOUND_TREASURES", MessengerMode.DONT_REQUIRE_LISTENER);
+			Messenger.Broadcast(TreasureHunterEvents.EVENT_FOUND_TREASURE, MessengerMode.DONT_REQUIRE_LISTENER);
 			
 			// Add an Air bubble too
-			Messenger.Broadcast("AIR_COLLECTED", MessengerMode.DONT_REQUIRE_LISTENER);
+			Messenger.Broadcast(TreasureHunterEvents.EVENT_AIR_COLLECTED, MessengerMode.DONT_REQUIRE_LISTENER);
 					
 			Destroy(gameObject);
 		}

@@ -1,5 +1,5 @@
 /// <summary>
-/// These values must match the literal strings used by the senders and listeners.
+/// The treasure hunt's message names, shared by their senders and listeners.
 /// </summary>
 public class TreasureHunterEvents
 {
