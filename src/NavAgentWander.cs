@@ -64,9 +64,8 @@ public class NavAgentWander : MonoBehaviour
 			direction = Vector3.Slerp(m_lastDirection, direction, Time.deltaTime * 5);
 			//remember this direction for next frame
 			m_lastDirection = direction;
-			Vector3 destination = Vector3.zero;
 			//get destination based on direction off agent
-			destination = transform.position + direction;
+			Vector3 destination = transform.position + direction;
 			//set agent destination
 			m_agent.SetDestination(destination);
 		}

@@ -38,8 +38,6 @@ public class VirtualJoytickTreasureHunter : Joysticks
 	/// </summary>
 	void Update () 
 	{
-		Vector2 delta = Vector2.zero;
-		
 		if(Input.GetMouseButton(0))
 		{
 			m_position = Input.mousePosition;
